@@ -90,8 +90,8 @@ namespace TaltaFen
             PalmaWsKullaniciAdi = "palma";
             PalmaWsParola = "YOUR_PASSWORD_HERE";
 
-            PalmaWSUriAdress = "https://as.sertifika.example/PlatanAS/SertifikaAktivasyon?wsdl";
-            PalmaOnlIslemUriAdress = "https://as.sertifika.example/PlatanNVSPalmaWS/PalmaWSPlatan?wsdl";
+            PalmaWSUriAdress = System.Configuration.ConfigurationManager.AppSettings["PalmaWSUriAdress"];
+            PalmaOnlIslemUriAdress = System.Configuration.ConfigurationManager.AppSettings["PalmaOnlIslemUriAdress"];
 
 
             //////init/env çağırırken kullanmak içinstatik bir liste oluşturuyorum

@@ -378,7 +378,7 @@ namespace TaltaFen
                     }
 
                     // Takes the first CN; a subject with no CN makes the index throw.
-                    string subjectCommonName = (string)certFromService.SubjectDN.GetValues(X509Name.CN)[0];
+                    string subjectCommonName = (string)certFromService.SubjectDN.GetValueList(X509Name.CN)[0];
                     byte[] subjectCommonNameByteArr = System.Text.Encoding.UTF8.GetBytes(subjectCommonName);
 
                     // sertifika yazmadan once sertifikayi bytelara donusturuyoruz
@@ -591,7 +591,7 @@ namespace TaltaFen
             try
             {
                 // The identity number is the first serialNumber attribute of the subject DN.
-                ArrayList serialNumList = certFromService.SubjectDN.GetValues(X509Name.SerialNumber);
+                IList serialNumList = certFromService.SubjectDN.GetValueList(X509Name.SerialNumber);
                 if (serialNumList == null || serialNumList.Count==0)
                 {
                     Cursor.Current = Cursors.Default;

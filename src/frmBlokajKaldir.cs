@@ -1,4 +1,3 @@
-using ArnicaC_CS;
 using Org.BouncyCastle.Asn1;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
@@ -102,7 +101,7 @@ namespace TaltaFen
                 {
                     Org.BouncyCastle.X509.X509CertificateParser parser = new Org.BouncyCastle.X509.X509CertificateParser();
                     certON = parser.ReadCertificate(mevcutSertBytes);
-                    ArrayList tempVar = certON.SubjectDN.GetValues(new DerObjectIdentifier("2.5.4.5"));
+                    IList tempVar = certON.SubjectDN.GetValueList(new DerObjectIdentifier("2.5.4.5"));
                     if (tempVar == null || tempVar.Count == 0)
                     {
                         kartiTanimaDurumu = false;
@@ -386,7 +385,7 @@ namespace TaltaFen
                         return;
                     }
 
-                    string subjectName = (string)certFromService.SubjectDN.GetValues(new DerObjectIdentifier("2.5.4.3"))[0];
+                    string subjectName = (string)certFromService.SubjectDN.GetValueList(new DerObjectIdentifier("2.5.4.3"))[0];
                     Byte[] subjectNameBytes = System.Text.Encoding.UTF8.GetBytes(subjectName);
                     int subjectNameByteLen = subjectNameBytes.Length;
 
@@ -538,7 +537,7 @@ namespace TaltaFen
             try
             {
                 IList tckNovar;
-                tckNovar = certFromService.SubjectDN.GetValues(new DerObjectIdentifier("2.5.4.5"));
+                tckNovar = certFromService.SubjectDN.GetValueList(new DerObjectIdentifier("2.5.4.5"));
                 if (tckNovar == null || tckNovar.Count == 0)
                 {
                     Cursor.Current = Cursors.Default;
