@@ -323,9 +323,8 @@ namespace TaltaFen
                             comboBoxMain.Items.Add(getDsrStr);
                         }
                     }
-                    // Preselects the only reader; with one slot but no usable description the
-                    // combo is empty and index 0 would be out of range.
-                    if (slotCount == 1 || comboBoxMain.Items.Count == 1)
+                    // Preselects the only reader.
+                    if (comboBoxMain.Items.Count == 1)
                     {
                         comboBoxMain.SelectedIndex = 0;
                     }
@@ -587,9 +586,7 @@ namespace TaltaFen
             catch (Exception)
             {
 
-                // If the ServiceController constructor throws, ServisObj still holds its previous
-                // value, which may be null.
-                MessageBox.Show(ServisObj.DisplayName + " servisinin yeniden başlatılmasıyla ilgili problem oluştu. Yeniden deneyiniz veya akıllı kart ve sertifika yayma servislerini elle yeniden başlatınız." + System.Environment.NewLine + "Çağrı merkezi numaramız : 0850 555 0 100", "Hata", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(servisAdı + " servisinin yeniden başlatılmasıyla ilgili problem oluştu. Yeniden deneyiniz veya akıllı kart ve sertifika yayma servislerini elle yeniden başlatınız." + System.Environment.NewLine + "Çağrı merkezi numaramız : 0850 555 0 100", "Hata", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }

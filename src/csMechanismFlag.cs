@@ -33,8 +33,8 @@ namespace TaltaFen
                     break;
             }
 
-            // The comma is added only after CKF_HW; names from the other nibbles are joined by a
-            // space alone, e.g. "00002901" gives "CKF_HW, CKF_SIGN, CKF_ENCRYPT CKF_VERIFY".
+            // Names are gathered with spaces and commas between them; the return separates
+            // every name by ", ", e.g. "00002901" gives "CKF_HW, CKF_SIGN, CKF_ENCRYPT, CKF_VERIFY".
             if (flag.Length > 0)
             {
                 flag += ",";
@@ -209,7 +209,7 @@ namespace TaltaFen
                     flag += " CKF_EXTENSION";
                     break;
             }
-            return flag.Trim();
+            return string.Join(", ", flag.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries));
         }
     }
 

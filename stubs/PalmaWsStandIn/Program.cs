@@ -100,8 +100,12 @@ namespace PalmaWsStandIn
             XDocument cevap = new XDocument(new XElement(soapNs + "Envelope",
                 new XAttribute(XNamespace.Xmlns + "xsi", xsiNs.NamespaceName),
                 new XElement(soapNs + "Body", new XElement(servisNs + (islem.Name.LocalName + "Response"), donus))));
+            byte[] govde = System.Text.Encoding.UTF8.GetBytes(cevap.ToString(SaveOptions.DisableFormatting));
             ctx.Response.ContentType = "text/xml; charset=utf-8";
-            await ctx.Response.WriteAsync(cevap.ToString(SaveOptions.DisableFormatting));
+            ctx.Response.ContentLength = govde.Length;
+            // Mono's WCF client, called on a WinForms thread, can hang on a reused connection.
+            ctx.Response.Headers.Connection = "close";
+            await ctx.Response.Body.WriteAsync(govde, ctx.RequestAborted);
         }
 
         static Yanit Isle(string islem, Dictionary<string, string> p)
