@@ -89,10 +89,12 @@ namespace TaltaFen.Tests
             try
             {
                 servis.Kill();
+                servis.WaitForExit();
             }
             catch (InvalidOperationException)
             {
             }
+            Directory.Delete(Klasor, true);
         }
 
         // Runs the action and gives the texts of the message boxes it showed, closing each.
