@@ -6,7 +6,6 @@ namespace TaltaFen
     public partial class frmAnaEkran : Form
     {
         private csKontrollerSinifi kontrollerSinObj;
-        public string ekranKodu = "AE";
 
         public frmAnaEkran()
         {

@@ -6,7 +6,6 @@ namespace TaltaFen
     public partial class frmProxyAyarlari : Form
     {
         csProxyIslemler proxyIslemNesne = new csProxyIslemler();
-        public string ekranKodu = "PA";
 
         public frmProxyAyarlari()
         {

@@ -41,6 +41,8 @@ namespace TaltaFen.Tests
                 TestOrtami.Alan<TextBox>(aktivasyon, "txt_AktivasyonKodu").Text = ortam.SmsKodu(seriNo, "aktivasyon kodunuz");
                 Assert.Empty(TestOrtami.Tikla(aktivasyon, "btn_AktDogrula"));
                 Assert.True(TestOrtami.Alan<GroupBox>(aktivasyon, "groupBox1").Enabled);
+                // With the certificate already on the card, Doğrula goes straight on to the PIN step.
+                Assert.Empty(TestOrtami.Tikla(aktivasyon, "btn_AktDogrula"));
 
                 TestOrtami.Alan<TextBox>(aktivasyon, "txt_YeniPIN").Text = "24680";
                 TestOrtami.Alan<TextBox>(aktivasyon, "txt_YeniPINTekrar").Text = "24680";

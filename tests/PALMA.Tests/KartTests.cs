@@ -29,10 +29,15 @@ namespace TaltaFen.Tests
         }
 
         [Fact]
-        public void BosKlasordeOkuyucuListelenmezVeSecimReddedilir()
+        public void AdsizOkuyucuListelenmezVeSecimReddedilir()
         {
             string bosKlasor = Path.Combine(ortam.Klasor, "bos");
             Directory.CreateDirectory(bosKlasor);
+            // The one slot there has a blank description, so it is skipped.
+            SanalKart adsizKart = SanalKart.Oku(ortam.KartDosyasi("akisp11.dll"));
+            adsizKart.OkuyucuAdi = " ";
+            adsizKart.Dosya = Path.Combine(bosKlasor, "adsiz.kart");
+            adsizKart.Kaydet();
             Environment.SetEnvironmentVariable(SanalKart.KlasorDegiskeni, bosKlasor);
             try
             {
