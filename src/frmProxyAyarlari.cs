@@ -32,6 +32,11 @@ namespace TaltaFen
 
         private void rdbtn_CheckedChanged(object sender, EventArgs e)
         {
+            // Seçim değişince iki düğme birden tetikler; yalnız seçilen düğmeninki işlenir.
+            if (!((RadioButton)sender).Checked)
+            {
+                return;
+            }
             // Adres, port, kullanıcı adı ve şifre yalnız kayıtlı proxy seçiliyken girilir.
             groupBox_KayitliProxy.Enabled = rdbtn_KayitliProxy.Checked;
             if (rdbtn_SistemProxy.Checked && proxyIslemNesne.SistemProxyOkuTut() != "")
