@@ -26,15 +26,15 @@ namespace TaltaFen
                 X509Certificate2 acikKok = new X509Certificate2(Directory.GetCurrentDirectory() + @"\TURKTRUST_Elektronik_Sertifika_Hizmet_Saglayicisi_h4.crt");
                 X509Certificate2 nitelikliKok = new X509Certificate2(Directory.GetCurrentDirectory() + @"\TURKTRUST_Nitelikli_Elektronik_Sertifika_Hizmetleri_h4.crt");
                 Console.WriteLine("kokler klasorden bulundu");
-                kokSertifikalar.Add(acikAltKok);
                 kokSertifikalar.Add(acikKok);
+                kokSertifikalar.Add(nitelikliKok);
+                altKokSertifikalar.Add(acikAltKok);
                 altKokSertifikalar.Add(nitelikliAltKok);
-                altKokSertifikalar.Add(nitelikliKok);
 
                 Console.WriteLine("kok listesi uzunluk :" + kokSertifikalar.Count);
                 Console.WriteLine("alt kok listesi uzunluk :" + altKokSertifikalar.Count);
 
-                X509Store kokSertifikaStore = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+                X509Store kokSertifikaStore = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
                 kokSertifikaStore.Open(OpenFlags.ReadWrite);
                 X509Certificate2Collection kokSertifikalarStore = kokSertifikaStore.Certificates;
                 Console.WriteLine("kokSertifikaStore: " + kokSertifikaStore.Name);

@@ -37,11 +37,23 @@ namespace TaltaFen.Tests
         public void KokVeAltKokSertifikalariDepolaraEklenir()
         {
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            string[][] depolarVeDosyalar = {
+                new[] { "Root", "TURKTRUST_Elektronik_Sertifika_Hizmet_Saglayicisi_h4.crt", "TURKTRUST_Nitelikli_Elektronik_Sertifika_Hizmetleri_h4.crt" },
+                new[] { "CA", "194_TURKTRUST_Elektronik_Sertifika_Hizmet_Saglayicisi_h7.crt", "196_TURKTRUST_Nitelikli_Elektronik_Sertifika_Hizmetleri_h7.crt" } };
+            // Each store starts without the certificates that it must get.
+            foreach (string[] depoVeDosyalar in depolarVeDosyalar)
+            {
+                X509Store depo = new X509Store(depoVeDosyalar[0], StoreLocation.LocalMachine);
+                depo.Open(OpenFlags.ReadWrite);
+                for (int i = 1; i < depoVeDosyalar.Length; i++)
+                {
+                    depo.Remove(new X509Certificate2(depoVeDosyalar[i]));
+                }
+                depo.Close();
+            }
             Assert.True(csKokAltKokIsleri.kokSertifikalariKontrolEtYukle());
 
-            foreach (string[] depoVeDosyalar in new[] {
-                new[] { "My", "194_TURKTRUST_Elektronik_Sertifika_Hizmet_Saglayicisi_h7.crt", "TURKTRUST_Elektronik_Sertifika_Hizmet_Saglayicisi_h4.crt" },
-                new[] { "CA", "196_TURKTRUST_Nitelikli_Elektronik_Sertifika_Hizmetleri_h7.crt", "TURKTRUST_Nitelikli_Elektronik_Sertifika_Hizmetleri_h4.crt" } })
+            foreach (string[] depoVeDosyalar in depolarVeDosyalar)
             {
                 X509Store depo = new X509Store(depoVeDosyalar[0], StoreLocation.LocalMachine);
                 depo.Open(OpenFlags.ReadOnly);
