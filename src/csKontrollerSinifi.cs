@@ -125,22 +125,28 @@ namespace TaltaFen
                             bindingOnlineIslemler.UseDefaultWebProxy = true;
                             break;
                         }
-                    // Only the activation binding gets the saved proxy address; the
-                    // online-operations binding gets no proxy and no default proxy. An
-                    // unrecognised preference leaves both bindings at their BasicHttpBinding
-                    // defaults.
+                    // Both bindings get the saved proxy, with its saved user name and password, as
+                    // the default proxy. An unrecognised preference leaves both bindings at their
+                    // BasicHttpBinding defaults.
                     case "rdbtn_KayitliProxy":
                         {
                             bindingAktivBlok.UseDefaultWebProxy = false;
                             bindingOnlineIslemler.UseDefaultWebProxy = false;
 
                             string kayitliProxy = proxyIslemNesne.KayitliProxyPortVer();
-                            // The return value is discarded here.
-                            proxyIslemNesne.KayitliKullaniciAdiSifreVer();
+                            string kullaniciAdSifre = proxyIslemNesne.KayitliKullaniciAdiSifreVer();
 
                             if (!string.IsNullOrEmpty(kayitliProxy))
                             {
-                                bindingAktivBlok.ProxyAddress = new Uri("http://" + kayitliProxy);
+                                WebProxy kayitliWebProxy = new WebProxy("http://" + kayitliProxy);
+                                if (!string.IsNullOrEmpty(kullaniciAdSifre))
+                                {
+                                    int son = kullaniciAdSifre.LastIndexOf(':');
+                                    kayitliWebProxy.Credentials = new NetworkCredential(kullaniciAdSifre.Remove(son), kullaniciAdSifre.Substring(son + 1));
+                                }
+                                WebRequest.DefaultWebProxy = kayitliWebProxy;
+                                bindingAktivBlok.UseDefaultWebProxy = true;
+                                bindingOnlineIslemler.UseDefaultWebProxy = true;
                             }
                             else
                             {
@@ -548,6 +554,8 @@ namespace TaltaFen
             return BitConverter.ToString(byteDizi).Replace("-", "");
         }
 
+        private static readonly TimeSpan servisBeklemeSuresi = TimeSpan.FromSeconds(30);
+
         public void servisYenidenBaslat(string servisAdı)
         {
             try
@@ -560,25 +568,24 @@ namespace TaltaFen
                 if (ServisObj.Status.Equals(ServiceControllerStatus.Running) || ServisObj.Status.Equals(ServiceControllerStatus.StartPending))
                 {
                     ServisObj.Stop();
-                    ServisObj.WaitForStatus(ServiceControllerStatus.Stopped);
+                    ServisObj.WaitForStatus(ServiceControllerStatus.Stopped, servisBeklemeSuresi);
                 }
 
                 if (ServisObj.Status.Equals(ServiceControllerStatus.Stopped))
                 {
                     ServisObj.Start();
-                    ServisObj.WaitForStatus(ServiceControllerStatus.Running);
+                    ServisObj.WaitForStatus(ServiceControllerStatus.Running, servisBeklemeSuresi);
                 }
 
                 // These states are checked against the status cached when the controller was
                 // created, since Refresh is never called; a service found paused is stopped and
-                // started again. WaitForStatus has no timeout, so the UI thread can wait
-                // indefinitely.
+                // started again. A wait that outlasts servisBeklemeSuresi ends in the catch below.
                 if (ServisObj.Status.Equals(ServiceControllerStatus.Paused) || ServisObj.Status.Equals(ServiceControllerStatus.PausePending) || ServisObj.Status.Equals(ServiceControllerStatus.ContinuePending) || ServisObj.Status.Equals(ServiceControllerStatus.StopPending))
                 {
                     ServisObj.Stop();
-                    ServisObj.WaitForStatus(ServiceControllerStatus.Stopped);
+                    ServisObj.WaitForStatus(ServiceControllerStatus.Stopped, servisBeklemeSuresi);
                     ServisObj.Start();
-                    ServisObj.WaitForStatus(ServiceControllerStatus.Running);
+                    ServisObj.WaitForStatus(ServiceControllerStatus.Running, servisBeklemeSuresi);
                 }
 
                 MessageBox.Show(ServisObj.DisplayName + " Servisi yeniden başlatıldı.", "Bilgi", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -93,9 +93,10 @@ namespace TaltaFen
             if (regNesne.GetValue("ProxyServer") != null)
             {
             
+                // Portsuz bir değerde port boş kalır.
                 int son = regNesne.GetValue("ProxyServer").ToString().LastIndexOf(':');
-                String port = regNesne.GetValue("ProxyServer").ToString().Substring(son + 1);
-                String proxy = regNesne.GetValue("ProxyServer").ToString().Remove(son);
+                String port = son < 0 ? "" : regNesne.GetValue("ProxyServer").ToString().Substring(son + 1);
+                String proxy = son < 0 ? regNesne.GetValue("ProxyServer").ToString() : regNesne.GetValue("ProxyServer").ToString().Remove(son);
                 txt_Proxy.Text = proxy;
                 txt_Port.Text = port;
             }
@@ -191,7 +192,7 @@ namespace TaltaFen
         public void ProxyTercihYaz(RadioButton rdbtn)
         {
             String[] SettingsDosya;
-            SettingsDosya = File.ReadAllLines(textDosyasiYolu, Encoding.Default);
+            SettingsDosya = File.ReadAllLines(textDosyasiYolu, Encoding.UTF8);
 
             sYaz = new StreamWriter(textDosyasiYolu);
             if (SettingsDosya.Length == 0)
