@@ -40,7 +40,7 @@ namespace TaltaFen
                         str.WriteLine("HATA");
                         str.WriteLine(ex.Message);
                         str.WriteLine("INNER");
-                        str.WriteLine(ex.InnerException.Message);
+                        str.WriteLine(ex.InnerException != null ? ex.InnerException.Message : "");
 
                     }
                 }

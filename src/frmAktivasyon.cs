@@ -404,7 +404,18 @@ namespace TaltaFen
                     {
                         // sertifika kart üzerine kopyalanıp anahtar çiftinin update sorunundan kaynaklı
                         // kısmı devam etmiyorsa sertifikanın kart üzerinden silinmesi gerekiyor.
-                        int deleteCertVal = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, 0);
+                        // Silinecek sertifika, yazılan sertifikanın baytlarıyla bulunur.
+                        int yazilanCertIndex = -1;
+                        CardLibraryW.readAllCertificatesW(indexDegisken);
+                        for (int i = 0; i < CardLibraryW.getCertificateCountW(); i++)
+                        {
+                            if (certBytesFromService.SequenceEqual(CardLibraryW.getCertificateW(i)))
+                            {
+                                yazilanCertIndex = i;
+                                break;
+                            }
+                        }
+                        int deleteCertVal = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, yazilanCertIndex);
                         Cursor.Current = Cursors.Default;
                         if (deleteCertVal != 0)
                         {
@@ -484,7 +495,7 @@ namespace TaltaFen
                     byte[] signedMsg = CardLibraryW.signUsingRSAW(indexDegisken, certIndexToSign, digestInfoBytes);
                     if (signedMsg == null)
                     {
-                        int deleteCertVal = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, 0);
+                        int deleteCertVal = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, certIndexToSign);
                         Cursor.Current = Cursors.Default;
                         if (deleteCertVal != 0)
                         {
@@ -505,7 +516,7 @@ namespace TaltaFen
 
                     if (!signVerifier.VerifySignature(signedMsg))
                     {
-                        int deleteCertVal = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, 0);
+                        int deleteCertVal = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, certIndexToSign);
                         Cursor.Current = Cursors.Default;
                         if (deleteCertVal != 0)
                         {
@@ -540,7 +551,7 @@ namespace TaltaFen
                 return;
             }
             // once pin rakamlardan olusmali
-            if (!regModel.IsMatch(txt_YeniPIN.Text) && !regModel.IsMatch(txt_YeniPINTekrar.Text))
+            if (!regModel.IsMatch(txt_YeniPIN.Text) || !regModel.IsMatch(txt_YeniPINTekrar.Text))
             {
                 Cursor.Current = Cursors.Default;
                 MessageBox.Show("PIN sadece rakamlardan oluşmalıdır!", "Uyarı", MessageBoxButtons.OK,

@@ -190,6 +190,7 @@ namespace TaltaFen
             catch (Exception)
             {
                 MessageBox.Show("Sunucu bağlantısı veya karta ulaşımda hata", "Uyarı", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                CardLibraryW.closeSessionW(indexDegisken);
             }
         }
 
@@ -403,7 +404,18 @@ namespace TaltaFen
                     int updateKeyPairIdAndLabelReturnCode = CardLibraryW.updateKeyPairIdAndLabelW(indexDegisken, pubKeyCardID, issuerFid, subjectNameBytes);
                     if (updateKeyPairIdAndLabelReturnCode != 0)
                     {
-                        int deleteCert = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, 0);
+                        // Silinecek sertifika, yazılan sertifikanın baytlarıyla bulunur.
+                        int yazilanCertIndex = -1;
+                        CardLibraryW.readAllCertificatesW(indexDegisken);
+                        for (int i = 0; i < CardLibraryW.getCertificateCountW(); i++)
+                        {
+                            if (certBytesFromPUKSeedAlService.SequenceEqual(CardLibraryW.getCertificateW(i)))
+                            {
+                                yazilanCertIndex = i;
+                                break;
+                            }
+                        }
+                        int deleteCert = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, yazilanCertIndex);
                         Cursor.Current = Cursors.Default;
                         if (deleteCert != 0)
                         {
@@ -489,7 +501,7 @@ namespace TaltaFen
                     byte[] sig = CardLibraryW.signUsingRSAW(indexDegisken, cardCertIndex, toSign);
                     if (sig == null)
                     {
-                        int deleteCard = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, 0);
+                        int deleteCard = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, cardCertIndex);
                         Cursor.Current = Cursors.Default;
                         if (deleteCard != 0)
                         {
@@ -510,7 +522,7 @@ namespace TaltaFen
                     bool dogruMu = verifier.VerifySignature(sig);
                     if (!dogruMu)
                     {
-                        int deleteCard = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, 0);
+                        int deleteCard = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, cardCertIndex);
                         Cursor.Current = Cursors.Default;
                         if (deleteCard != 0)
                         {
@@ -531,9 +543,10 @@ namespace TaltaFen
             {
                 MessageBox.Show("Musteri Hizmetleri ile iletişime geçiniz. Genel Hata : " + ex.Message);
                 CardLibraryW.closeSessionW(indexDegisken);
+                return;
             }
 
-            // Runs after the card work above, to report the activation to the service.
+            // Runs after the card work above has succeeded, to report the activation to the service.
             try
             {
                 IList tckNovar;
@@ -569,6 +582,7 @@ namespace TaltaFen
             catch (Exception)
             {
                 Cursor.Current = Cursors.Default;
+                MessageBox.Show("PIN değiştirildi fakat aktivasyon bildiriminde hata oluştu.", "Hata", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
             MessageBox.Show("Blokaj kaldırılarak yeni PIN belirlenmiştir.", "Bilgi", MessageBoxButtons.OK, MessageBoxIcon.Information);
