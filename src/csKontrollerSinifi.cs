@@ -548,6 +548,23 @@ namespace TaltaFen
             }
         }
 
+        /// <summary>
+        /// Karttaki sertifikaları yeniden okur ve bu baytlardaki sertifikanın sırasını döndürür;
+        /// bulunamazsa -1.
+        /// </summary>
+        public int kartSertifikaIndexiBul(int index, byte[] sertifikaBytes)
+        {
+            CardLibraryW.readAllCertificatesW(index);
+            for (int i = 0; i < CardLibraryW.getCertificateCountW(); i++)
+            {
+                if (sertifikaBytes.SequenceEqual(CardLibraryW.getCertificateW(i)))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
         public string byteToHexString(byte[] byteDizi)
         {
             // E.g. {0x0A,0xFF} gives "0AFF", upper case and without separators.

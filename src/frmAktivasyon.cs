@@ -404,18 +404,7 @@ namespace TaltaFen
                     {
                         // sertifika kart üzerine kopyalanıp anahtar çiftinin update sorunundan kaynaklı
                         // kısmı devam etmiyorsa sertifikanın kart üzerinden silinmesi gerekiyor.
-                        // Silinecek sertifika, yazılan sertifikanın baytlarıyla bulunur.
-                        int yazilanCertIndex = -1;
-                        CardLibraryW.readAllCertificatesW(indexDegisken);
-                        for (int i = 0; i < CardLibraryW.getCertificateCountW(); i++)
-                        {
-                            if (certBytesFromService.SequenceEqual(CardLibraryW.getCertificateW(i)))
-                            {
-                                yazilanCertIndex = i;
-                                break;
-                            }
-                        }
-                        int deleteCertVal = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, yazilanCertIndex);
+                        int deleteCertVal = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, kontrollerSinObj.kartSertifikaIndexiBul(indexDegisken, certBytesFromService));
                         Cursor.Current = Cursors.Default;
                         if (deleteCertVal != 0)
                         {

@@ -404,18 +404,7 @@ namespace TaltaFen
                     int updateKeyPairIdAndLabelReturnCode = CardLibraryW.updateKeyPairIdAndLabelW(indexDegisken, pubKeyCardID, issuerFid, subjectNameBytes);
                     if (updateKeyPairIdAndLabelReturnCode != 0)
                     {
-                        // Silinecek sertifika, yazılan sertifikanın baytlarıyla bulunur.
-                        int yazilanCertIndex = -1;
-                        CardLibraryW.readAllCertificatesW(indexDegisken);
-                        for (int i = 0; i < CardLibraryW.getCertificateCountW(); i++)
-                        {
-                            if (certBytesFromPUKSeedAlService.SequenceEqual(CardLibraryW.getCertificateW(i)))
-                            {
-                                yazilanCertIndex = i;
-                                break;
-                            }
-                        }
-                        int deleteCert = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, yazilanCertIndex);
+                        int deleteCert = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, kontrollerSinObj.kartSertifikaIndexiBul(indexDegisken, certBytesFromPUKSeedAlService));
                         Cursor.Current = Cursors.Default;
                         if (deleteCert != 0)
                         {
