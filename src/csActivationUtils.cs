@@ -356,11 +356,11 @@ namespace TaltaFen
             {
                 byte[] thumbprintBytes = getPublicKeyThumbprintFromCertificate(certBytes).ToByteArray();
 
-                string gerçekPrepaidActivitionCode = generatePINActivationCode(cardSerialBytes, thumbprintBytes);
+                string gerçekActivationCode = generatePINActivationCode(cardSerialBytes, thumbprintBytes);
 
-                if (acode[2] == gerçekPrepaidActivitionCode[2] &&
-                        acode[4] == gerçekPrepaidActivitionCode[4] &&
-                        acode[5] == gerçekPrepaidActivitionCode[5])
+                if (acode[2] == gerçekActivationCode[2] &&
+                        acode[4] == gerçekActivationCode[4] &&
+                        acode[5] == gerçekActivationCode[5])
                 {
                     return true;
                 }
@@ -389,11 +389,11 @@ namespace TaltaFen
             {
                 byte[] thumbprintBytes = getPublicKeyThumbprintFromCertificate(certBytes).ToByteArray();
 
-                string gerçekPrepaidActivitionCode = generatePUKActivationCode(cardSerialBytes, thumbprintBytes);
+                string gerçekActivationCode = generatePUKActivationCode(cardSerialBytes, thumbprintBytes);
 
-                if (acode[2] == gerçekPrepaidActivitionCode[2] &&
-                        acode[4] == gerçekPrepaidActivitionCode[4] &&
-                        acode[5] == gerçekPrepaidActivitionCode[5])
+                if (acode[2] == gerçekActivationCode[2] &&
+                        acode[4] == gerçekActivationCode[4] &&
+                        acode[5] == gerçekActivationCode[5])
                 {
                     return true;
                 }
