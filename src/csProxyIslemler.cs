@@ -197,7 +197,7 @@ namespace TaltaFen
             sYaz = new StreamWriter(textDosyasiYolu);
             if (SettingsDosya.Length == 0)
             {
-                sYaz.WriteLine(rdbtn.Name.ToString());
+                sYaz.WriteLine(rdbtn.Name);
             }
             else
             {
@@ -222,7 +222,7 @@ namespace TaltaFen
                 }
                 for (int i = 0; i < SettingsDosya.Length; i++)
                 {
-                    sYaz.WriteLine(SettingsDosya[i].ToString());
+                    sYaz.WriteLine(SettingsDosya[i]);
                 }
                
             }
