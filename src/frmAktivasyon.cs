@@ -425,18 +425,18 @@ namespace TaltaFen
                         MessageBox.Show("Kartınıza yazılan sertifika okunamadı Hata Kodu :" + newCertReadVal, "Hata", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
-                    int tkctCertCountVal = CardLibraryW.getCertificateCountW();
+                    int newCertCountVal = CardLibraryW.getCertificateCountW();
                     // With a single certificate, index 0 is used without checking its ID. With
                     // several, the one carrying the computed ID is chosen.
                     int certIndexToSign = -1; // kartta sertifika sayisi 1 dönerse 0. indeksi kullanmak yeterli
-                    if (tkctCertCountVal == 1)
+                    if (newCertCountVal == 1)
                     {
                         certIndexToSign = 0;
                     }
                     else
                     {
                         // eğer kartta birden fazla sertifika varsa yazdiğimiz idyi bulup o sertifikayi sign edeceğiz
-                        for (int i = 0; i < tkctCertCountVal; i++)
+                        for (int i = 0; i < newCertCountVal; i++)
                         {
                             if (CardLibraryW.getCertificateIdW(i).SequenceEqual(beklenenIdZeroAdded))
                             {
@@ -462,9 +462,9 @@ namespace TaltaFen
                     // These five bytes are the message itself. Both the DigestInfo built below and
                     // the verifier at the end hash them with SHA-256, so both places must use the
                     // same bytes.
-                    byte[] msgHash = { 1, 2, 3, 4, 5 };// hash alınan rastgele 5 byte
+                    byte[] testMsg = { 1, 2, 3, 4, 5 };// hash alınan rastgele 5 byte
                     Sha256Digest hashSha256 = new Sha256Digest();
-                    hashSha256.BlockUpdate(msgHash, 0, msgHash.Length);
+                    hashSha256.BlockUpdate(testMsg, 0, testMsg.Length);
                     byte[] hashedMsg = new byte[hashSha256.GetDigestSize()];
                     hashSha256.DoFinal(hashedMsg, 0);
                     DigestInfo digestInfo = new DigestInfo(algId, hashedMsg);
@@ -497,11 +497,11 @@ namespace TaltaFen
                         return;
                     }
                     // The digest is reset because it still holds the earlier hash state. The
-                    // signer hashes msgHash itself, and Init(false) puts it in verify mode.
+                    // signer hashes testMsg itself, and Init(false) puts it in verify mode.
                     hashSha256.Reset();
                     RsaDigestSigner signVerifier = new RsaDigestSigner(hashSha256);
                     signVerifier.Init(false, certFromService.GetPublicKey());
-                    signVerifier.BlockUpdate(msgHash, 0, msgHash.Length);
+                    signVerifier.BlockUpdate(testMsg, 0, testMsg.Length);
 
                     if (!signVerifier.VerifySignature(signedMsg))
                     {
