@@ -88,10 +88,9 @@ namespace TaltaFen
                 }
 
                 Boolean kartiTanimaDurumu = false;
-                int readCertReturnCode1 = -1;
                 if (!kontrollerSinObj.firmaDLL.Equals("eTPKCS11.dll"))//beyaztoken icin bu if'e girmeyecek
                 {
-                    readCertReturnCode1 = CardLibraryW.readAllCertificatesW(indexDegisken);
+                    CardLibraryW.readAllCertificatesW(indexDegisken);
                 }
 
                 byte[] mevcutSertBytes = CardLibraryW.getCertificateW(0);
@@ -101,14 +100,14 @@ namespace TaltaFen
                 {
                     Org.BouncyCastle.X509.X509CertificateParser parser = new Org.BouncyCastle.X509.X509CertificateParser();
                     certON = parser.ReadCertificate(mevcutSertBytes);
-                    IList tempVar = certON.SubjectDN.GetValueList(new DerObjectIdentifier("2.5.4.5"));
-                    if (tempVar == null || tempVar.Count == 0)
+                    IList serialNumList = certON.SubjectDN.GetValueList(new DerObjectIdentifier("2.5.4.5"));
+                    if (serialNumList == null || serialNumList.Count == 0)
                     {
                         kartiTanimaDurumu = false;
                     }
                     else
                     {
-                        tcON = tempVar[0].ToString();
+                        tcON = serialNumList[0].ToString();
                         kartiTanimaDurumu = true;
                     }
                 }
@@ -204,7 +203,7 @@ namespace TaltaFen
             //Sayı mı?
             if (!regModel.IsMatch(txt_YeniPIN.Text) || !regModel.IsMatch(txt_YeniPINTekrar.Text))
             {
-                MessageBox.Show("PIN sadece rakamlardan oluşmalıdır!", "Uyarı", MessageBoxButtons.OK, MessageBoxIcon.Warning); ;
+                MessageBox.Show("PIN sadece rakamlardan oluşmalıdır!", "Uyarı", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
             //Karakter Uzunlukları doğru mu?
@@ -254,8 +253,8 @@ namespace TaltaFen
                     return;
                 }
 
-                Org.BouncyCastle.X509.X509CertificateParser parser2 = new Org.BouncyCastle.X509.X509CertificateParser();
-                certFromService = parser2.ReadCertificate(certBytesFromPUKSeedAlService);
+                Org.BouncyCastle.X509.X509CertificateParser parser = new Org.BouncyCastle.X509.X509CertificateParser();
+                certFromService = parser.ReadCertificate(certBytesFromPUKSeedAlService);
 
                 Byte[] subjectBytes = certFromService.SubjectDN.GetDerEncoded();
                 Byte[] issuerBytes = certFromService.IssuerDN.GetDerEncoded();
@@ -315,12 +314,12 @@ namespace TaltaFen
                     sha1.DoFinal(digest, 0);
                     Byte[] issuerFid = kontrollerSinObj.idByteZeroAdding(digest);
 
-                    int getPubKeyCountReturnCode = CardLibraryW.getPublicKeyCountW();
+                    int pubKeyCount = CardLibraryW.getPublicKeyCountW();
                     byte[] pubKeyCardID = null;
                     Boolean kartaEslestiMi = false;
                     // The public key is matched by modulus and exponent. Its card ID then links it
                     // to the private key, which must carry the same ID.
-                    for (int i = 0; i < getPubKeyCountReturnCode; i++)
+                    for (int i = 0; i < pubKeyCount; i++)
                     {
                         byte[] modulusCardBytes = CardLibraryW.getPublicKeyModulusW(i);
                         // The card modulus and exponent are read as unsigned (sign 1), so a
@@ -367,9 +366,9 @@ namespace TaltaFen
                         return;
                     }
 
-                    int privKeyCountReturnCode = CardLibraryW.getPrivateKeyCountW();
+                    int privKeyCount = CardLibraryW.getPrivateKeyCountW();
                     Boolean kartaEslestiPrivKey = false;
-                    for (int i = 0; i < privKeyCountReturnCode; i++)
+                    for (int i = 0; i < privKeyCount; i++)
                     {
                         byte[] privKeyID = CardLibraryW.getPrivateKeyIdW(i);
                         if (pubKeyCardID.SequenceEqual(privKeyID))
@@ -388,7 +387,6 @@ namespace TaltaFen
 
                     string subjectName = (string)certFromService.SubjectDN.GetValueList(new DerObjectIdentifier("2.5.4.3"))[0];
                     Byte[] subjectNameBytes = System.Text.Encoding.UTF8.GetBytes(subjectName);
-                    int subjectNameByteLen = subjectNameBytes.Length;
 
                     int writeCertificateReturnCode = CardLibraryW.writeCertificateW(indexDegisken, certBytesFromPUKSeedAlService, subjectBytes, issuerBytes, serialNumberBytes, issuerFid, subjectNameBytes);
                     Console.WriteLine("---------------------------");
@@ -482,19 +480,19 @@ namespace TaltaFen
                     CardLibraryW.logoutW(indexDegisken);
                     CardLibraryW.closeAllSessionsW();
 
-                    int openSessionReturnCode = CardLibraryW.openSessionW(indexDegisken);
-                    int readAllCertificatesReturnCode6 = CardLibraryW.readAllCertificatesW(indexDegisken);
-                    int readAllRSAPublicKeysReturnCode5 = CardLibraryW.readAllRSAPublicKeysW(indexDegisken);
-                    int logInReturnCode = CardLibraryW.loginW(indexDegisken, txt_YeniPIN.Text);
-                    int readAllRSAPrivateKeysReturnCode5 = CardLibraryW.readAllRSAPrivateKeysW(indexDegisken);
+                    CardLibraryW.openSessionW(indexDegisken);
+                    CardLibraryW.readAllCertificatesW(indexDegisken);
+                    CardLibraryW.readAllRSAPublicKeysW(indexDegisken);
+                    CardLibraryW.loginW(indexDegisken, txt_YeniPIN.Text);
+                    CardLibraryW.readAllRSAPrivateKeysW(indexDegisken);
                     byte[] sig = CardLibraryW.signUsingRSAW(indexDegisken, cardCertIndex, toSign);
                     if (sig == null)
                     {
-                        int deleteCard = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, cardCertIndex);
+                        int deleteCert = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, cardCertIndex);
                         Cursor.Current = Cursors.Default;
-                        if (deleteCard != 0)
+                        if (deleteCert != 0)
                         {
-                            MessageBox.Show("Karttaki sertifika, silme testinde başarısız oldu. Hata kodu : " + deleteCard + Environment.NewLine + "Lütfen çağrı merkezine haber veriniz.", "Hata", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Karttaki sertifika, silme testinde başarısız oldu. Hata kodu : " + deleteCert + Environment.NewLine + "Lütfen çağrı merkezine haber veriniz.", "Hata", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                         else
                         {
@@ -511,11 +509,11 @@ namespace TaltaFen
                     bool dogruMu = verifier.VerifySignature(sig);
                     if (!dogruMu)
                     {
-                        int deleteCard = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, cardCertIndex);
+                        int deleteCert = CardLibraryW.deleteCertificateWithIndexW(indexDegisken, cardCertIndex);
                         Cursor.Current = Cursors.Default;
-                        if (deleteCard != 0)
+                        if (deleteCert != 0)
                         {
-                            MessageBox.Show("Karttaki sertifika anahtar çifti silme testinden geçemedi. Hata kodu : " + deleteCard, "Hata", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show("Karttaki sertifika anahtar çifti silme testinden geçemedi. Hata kodu : " + deleteCert, "Hata", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                         else
                         {
@@ -526,7 +524,7 @@ namespace TaltaFen
                         return;
                     }
 
-                };
+                }
             }
             catch (Exception ex)
             {
@@ -538,9 +536,9 @@ namespace TaltaFen
             // Runs after the card work above has succeeded, to report the activation to the service.
             try
             {
-                IList tckNovar;
-                tckNovar = certFromService.SubjectDN.GetValueList(new DerObjectIdentifier("2.5.4.5"));
-                if (tckNovar == null || tckNovar.Count == 0)
+                IList serialNumList;
+                serialNumList = certFromService.SubjectDN.GetValueList(new DerObjectIdentifier("2.5.4.5"));
+                if (serialNumList == null || serialNumList.Count == 0)
                 {
                     Cursor.Current = Cursors.Default;
                     MessageBox.Show("Sertifikadan T.C. kimlik numarası okunamamıştır.", "Uyarı", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -549,7 +547,7 @@ namespace TaltaFen
                 }
                 else
                 {
-                    tckNo = tckNovar[0].ToString();
+                    tckNo = serialNumList[0].ToString();
                 }
                 wsClient = new SertifikaAktivasyonClient(kontrollerSinObj.bindingAktivBlok, kontrollerSinObj.endPointAktivBlok);
                 // The certificate serial is sent in decimal, and the token serial in upper case
