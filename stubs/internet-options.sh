@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # STAND-IN for the Windows Internet Options: sets the system proxy (HKCU ...\Internet Settings,
-# value ProxyServer) in Mono's emulated registry, where the key is absent until created.
+# value ProxyServer) in Mono's emulated registry, in the key that stubs/start.sh creates empty.
+# Mono reads its registry when the program starts: run this before `bash stubs/start.sh`.
 # Usage: bash stubs/internet-options.sh host:port
 set -e
 key="$HOME/.mono/registry/CurrentUser/software/microsoft/windows/currentversion/internet settings"
